@@ -1,0 +1,16 @@
+using System;
+using System.Windows;
+using GameHelper.Model;
+
+namespace GameHelper.Collisions
+{
+    public class CollisionCircle : Collision
+    {
+        public double radius;
+
+        public CollisionCircle(GameHelper.Model.Object owner)
+            : base(owner)
+        {
+        }
+    }
+}

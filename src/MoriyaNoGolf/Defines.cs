@@ -1,0 +1,10 @@
+namespace MoriyaNoGolf
+{
+	public class Defines
+	{
+		/// <summary>
+		/// Starting score value, shown with separators as "100,000" in the high score default.
+		/// </summary>
+		public const long StartScore = 100000;
+	}
+}

@@ -1,0 +1,17 @@
+using System.Windows;
+using GameHelper.Collisions;
+using GameHelper.Controllers;
+using GameHelper.Random;
+using GameHelper.Model;
+using System.Windows.Controls;
+
+namespace MoriyaNoGolf.Model.Characters
+{
+    public class Wind
+    {
+
+        public void Update()
+        {
+        }
+    }
+}
