@@ -5,8 +5,7 @@ using System.Windows.Browser;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.IO.IsolatedStorage;
-using System.Windows.Resources;
-using GameHelper.Random;
+using static GameHelper.Random;
 using System.Globalization;
 
 namespace MoriyaNoGolf

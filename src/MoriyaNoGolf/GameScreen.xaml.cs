@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
@@ -17,6 +15,7 @@ using MoriyaNoGolf.Model.Effect;
 using MoriyaNoGolf.Sprite.Characters;
 using MoriyaNoGolf.Sprite.Effect;
 using GameHelper;
+using GameHelper.Controllers;
 
 namespace MoriyaNoGolf
 {

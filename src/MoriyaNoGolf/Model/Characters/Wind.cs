@@ -1,7 +1,7 @@
 using System.Windows;
 using GameHelper.Collisions;
 using GameHelper.Controllers;
-using GameHelper.Random;
+using static GameHelper.Random;
 using GameHelper.Model;
 using System.Windows.Controls;
 
