@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.IsolatedStorage;
 using System.Linq;
+using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -43,6 +44,17 @@ namespace MoriyaNoGolf.Tests
         public static void Frames(int count)
         {
             for (int i = 0; i < count; i++) Plugin.Frame();
+        }
+
+        /// <summary>Runs frames until the condition holds, as a web answer takes real time.</summary>
+        public static void Until(Func<bool> condition)
+        {
+            for (int i = 0; i < 500 && !condition(); i++)
+            {
+                Plugin.Frame();
+                Thread.Sleep(10);
+            }
+            Xunit.Assert.True(condition());
         }
 
         public static T Find<T>(string name) where T : FrameworkElement { return (T)Plugin.Find(name); }

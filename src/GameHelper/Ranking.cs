@@ -100,6 +100,7 @@ namespace GameHelper
         public Ranking()
         {
             client.UploadStringCompleted += new UploadStringCompletedEventHandler(client_UploadStringCompleted);
+            client.BaseAddress = Application.Current.Host.Source.ToString();
         }
 
         /// <summary>読み込むCGIファイル名</summary>

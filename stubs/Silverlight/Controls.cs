@@ -121,7 +121,7 @@ namespace System.Windows.Controls
             Deployment.Current.Dispatcher.BeginInvoke(() =>
             {
                 if (source != null) MediaEnded?.Invoke(this, new RoutedEventArgs());
-                else MediaFailed?.Invoke(this, new ExceptionRoutedEventArgs { ErrorException = new InvalidOperationException("No source.") });
+                else MediaFailed?.Invoke(this, new ExceptionRoutedEventArgs());
             });
         }
     }

@@ -23,10 +23,7 @@ namespace System.Windows
 
     public class RoutedEventArgs : EventArgs { }
 
-    public class ExceptionRoutedEventArgs : RoutedEventArgs
-    {
-        public Exception ErrorException { get; internal set; }
-    }
+    public class ExceptionRoutedEventArgs : RoutedEventArgs { }
 
     public class StartupEventArgs : EventArgs { }
 
