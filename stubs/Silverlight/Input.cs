@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 
 namespace System.Windows.Input
 {
-    public enum Key { None, Left, Right }
+    public enum Key { Left, Right }
 
     public delegate void KeyEventHandler(object sender, KeyEventArgs e);
 
