@@ -66,7 +66,7 @@ static void Show()
 {
     foreach (var (element, depth) in Plugin.Visible())
     {
-        string line = new string(' ', 2 * depth) + element.GetType().Name + " " + element.Name;
+        string line = (new string(' ', 2 * depth) + element.GetType().Name + " " + element.Name).TrimEnd();
         if (element.GetValue(Canvas.LeftProperty) is double left)
         {
             line += string.Format(CultureInfo.InvariantCulture, " at ({0:0.#}, {1:0.#})", left, element.GetValue(Canvas.TopProperty));
