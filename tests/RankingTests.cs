@@ -67,9 +67,12 @@ namespace MoriyaNoGolf.Tests
             Answer(r => r.PostScore("Zoë Ann", "123456"));
             Answer(r => r.PostScore("Bob", "98765"));
 
+            var output = Game.Output();
+            Game.Click("HighScoreButton");
             Game.Click("HighScoreButton");
             Game.Until(() => Game.Shows("DataGridRanking") && Game.Find<DataGrid>("DataGridRanking").ItemsSource != null);
             Assert.Equal(new[] { "1 123,456 Zoë Ann", "2 98,765 Bob" }, Rows());
+            Assert.Empty(output.ToString());
 
             Game.Click("ButtonClose");
             Assert.False(Game.Shows("DataGridRanking"));

@@ -99,6 +99,10 @@ namespace MoriyaNoGolf.Tests
 
             Plugin.Mouse(new Point(10, 10));
             Assert.True(Game.Shows("TextBlockHighScore"));
+            Game.Click("StartButton");
+            Game.PlayToEnd(-500);
+            Assert.False(Game.Shows("TextBlockScore"));
+            Assert.Equal("123,456", HighScore.ReadHighScore());
         }
 
         [Fact]

@@ -115,6 +115,8 @@ namespace GameHelper
         /// <param name="score">スコア</param>
         public void PostScore(string name,string score)
         {
+            if (IsPosting) return;
+            IsPosting = true;
             string param = string.Format("name={0}&score={1}&mode=regist&hoge=RANKING_TOKEN_PLACEHOLDER", HttpUtility.UrlEncode(name), score);
             client.UploadStringAsync(new Uri(cginame, UriKind.Relative), "POST", param);
         }
@@ -122,6 +124,8 @@ namespace GameHelper
         /// <summary>ランキングを取得する。</summary>
         public void GetScore()
         {
+            if (IsPosting) return;
+            IsPosting = true;
             string param = string.Format("hoge=RANKING_TOKEN_PLACEHOLDER");
             client.UploadStringAsync(new Uri(cginame, UriKind.Relative), "POST", param);
         }

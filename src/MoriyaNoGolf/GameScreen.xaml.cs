@@ -433,9 +433,9 @@ namespace MoriyaNoGolf
                         PageSwitcher parent = this.Parent as PageSwitcher;
                         GameOver p = new GameOver(parent);
                         p.Score = score;
-                        // Casting a negative score to UInt32 wraps to a large value, which then
-                        // compares above any stored high score.
-                        UInt32 tmp = (UInt32)(score);
+                        // Widened, not cast to UInt32, so a negative score stays below any stored
+                        // high score.
+                        Int64 tmp = score;
                         // The high score is stored with thousands separators in the invariant
                         // culture, so it is parsed with AllowThousands and written back in N0
                         // format to match.
@@ -546,8 +546,8 @@ namespace MoriyaNoGolf
         }
 
         /// <summary>
-        /// Each call creates a new MediaElement so sounds can overlap; it is removed from
-        /// LayoutRoot when playback ends.
+        /// Each call creates a new MediaElement, with its own copy of the sound, so sounds can
+        /// overlap; it is removed from LayoutRoot when playback ends or fails.
         /// </summary>
         public void Play(SETYPE type)
         {
@@ -573,6 +573,12 @@ namespace MoriyaNoGolf
                     stream = null;
                     break;
             }
+            if (stream != null)
+            {
+                // An element reads the stream it is given, so a shared one would be consumed.
+                stream.Position = 0;
+                stream = new MemoryStream(new BinaryReader(stream).ReadBytes((int)stream.Length));
+            }
             var me = new System.Windows.Controls.MediaElement();
             me.Volume = 0.3;
             me.SetSource(stream);
@@ -585,7 +591,7 @@ namespace MoriyaNoGolf
 
         void me_MediaFailed(object sender, ExceptionRoutedEventArgs e)
         {
-            // なにもしてへん
+            LayoutRoot.Children.Remove(sender as MediaElement);
         }
 
         void me_MediaEnded(object sender, RoutedEventArgs e)

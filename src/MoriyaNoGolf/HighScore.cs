@@ -47,7 +47,7 @@ namespace MoriyaNoGolf
 
 		/// <summary>
 		/// Call this before WriteOutHighScore, since it is the only place that enables storage; any
-		/// exception falls back to the default in memory.
+		/// exception falls back to the score kept in memory.
 		/// </summary>
 		public static string ReadHighScore()
 		{
@@ -78,7 +78,7 @@ namespace MoriyaNoGolf
 			catch
 			{
 				IsIsolatedStorageEnabled = false;
-				_highestScore = DefaultValue;
+				_highestScore = dummy;
 			}
 			return _highestScore;
 		}
