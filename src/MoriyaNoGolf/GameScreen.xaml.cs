@@ -37,9 +37,7 @@ namespace MoriyaNoGolf
 
         public enum SETYPE { Itai, Bosu, Jump, Kana, Suwa };
         /// <summary>
-        /// Wind and ball dx are both clamped to plus or minus this value; the negative bound is
-        /// written as the literal -0.7 in several places, so changing this constant alone makes the
-        /// limits asymmetric.
+        /// Wind and ball dx are both clamped to plus or minus this value.
         /// </summary>
         const double windMax = 0.7;
         /// <summary>
@@ -180,9 +178,9 @@ namespace MoriyaNoGolf
             if (keyHandler.IsKeyPressed(Key.Left))
             {
                 wind -= 0.02;
-                if (wind < -0.7)
+                if (wind < -windMax)
                 {
-                    wind = -0.7;
+                    wind = -windMax;
                 }
             }
             else if (keyHandler.IsKeyPressed(Key.Right))
@@ -233,7 +231,7 @@ namespace MoriyaNoGolf
             {
                 WindMeter.RectP7.Visibility = Visibility.Visible;
             }
-            else if (wind == -0.7)
+            else if (wind == -windMax)
             {
                 WindMeter.RectN7.Visibility = Visibility.Visible;
             }
@@ -304,7 +302,7 @@ namespace MoriyaNoGolf
                     {
                         if (i.dx < 0)
                         {
-                            i.dx = -0.7;
+                            i.dx = -windMax;
                         }
                         else
                         {
