@@ -5,6 +5,6 @@ namespace MoriyaNoGolf
 		/// <summary>
 		/// Starting score value, shown with separators as "100,000" in the high score default.
 		/// </summary>
-		public const long StartScore = 100000;
+		public const int StartScore = 100000;
 	}
 }

@@ -85,7 +85,7 @@ namespace MoriyaNoGolf
 
             // Play starts at 100000 points; Kanako landings subtract and others add, and ending
             // above 100000 counts as all clear.
-            score = 100000;
+            score = Defines.StartScore;
 
 			instance = this;
 			this.StartStage();
@@ -444,7 +444,7 @@ namespace MoriyaNoGolf
                             HighScore.WriteOutHighScore();
                             p.IsNewHighScore = true;
                         }
-                        if (score > 100000)
+                        if (score > Defines.StartScore)
                         {
                             p.IsAllClear = true;
                         }
