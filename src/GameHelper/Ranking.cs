@@ -170,7 +170,7 @@ namespace GameHelper
                             Rank = temprank++,
                             date = (string)bbs_response.Attribute("date"),
                             Name = HttpUtility.UrlDecode((string)bbs_response.Attribute("name")),
-                            Score = string.Format("{0}" , UInt32.Parse((string)bbs_response.Attribute("score")).ToString("N0", CultureInfo.InvariantCulture)),
+                            Score = UInt32.Parse((string)bbs_response.Attribute("score")).ToString("N0", CultureInfo.InvariantCulture),
                             host = (string)bbs_response.Attribute("host")
                         });
 

@@ -34,7 +34,7 @@ namespace MoriyaNoGolf
             set
             {
                 score = value;
-                this.ScoreText.Text = this.ScoreText.Text = string.Format("{0}" , value.ToString("N0", CultureInfo.InvariantCulture));
+                this.ScoreText.Text = value.ToString("N0", CultureInfo.InvariantCulture);
             }
         }
 

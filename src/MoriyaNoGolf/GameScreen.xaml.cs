@@ -431,16 +431,15 @@ namespace MoriyaNoGolf
                         PageSwitcher parent = this.Parent as PageSwitcher;
                         GameOver p = new GameOver(parent);
                         p.Score = score;
-                        // Widened, not cast to UInt32, so a negative score stays below any stored
-                        // high score.
-                        Int64 tmp = score;
                         // The high score is stored with thousands separators in the invariant
                         // culture, so it is parsed with AllowThousands and written back in N0
                         // format to match.
                         UInt32 cmp = UInt32.Parse(HighScore._highestScore, System.Globalization.NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
-                        if (tmp > cmp)
+                        // int and UInt32 compare as Int64, so a negative score stays below any
+                        // stored high score.
+                        if (score > cmp)
                         {
-                            HighScore._highestScore = String.Format("{0}", score.ToString("N0", CultureInfo.InvariantCulture));
+                            HighScore._highestScore = score.ToString("N0", CultureInfo.InvariantCulture);
                             HighScore.WriteOutHighScore();
                             p.IsNewHighScore = true;
                         }
@@ -464,7 +463,7 @@ namespace MoriyaNoGolf
                     break;
             }
 
-            ScoreText.Text = String.Format("{0}", score.ToString("N0", CultureInfo.InvariantCulture));
+            ScoreText.Text = score.ToString("N0", CultureInfo.InvariantCulture);
             // Displays minutes:seconds.hundredths, e.g. 7345 becomes 1:13.45.
             TimeText.Text = String.Format("{0}:{1:00}.{2:00}", time / 100 / 60, time / 100 % 60, time % 100);
         }
