@@ -60,7 +60,7 @@ namespace MoriyaNoGolf
         double wind = 0.0;
         public static KeyHandler keyHandler;
 
-        System.IO.Stream SoundEi, SoundBosu, SoundJump, SoundKana, SoundSuwa;
+        System.IO.Stream SoundItai, SoundBosu, SoundJump, SoundKana, SoundSuwa;
 
         public static GameScreen Instance
         {
@@ -96,7 +96,7 @@ namespace MoriyaNoGolf
         /// before its model goes into InstancesKanaSuwa, then starts the intro storyboard. Called
         /// once, on the first Start frame.
         /// </summary>
-        private void InitializeBall()
+        private void InitializeKanaSuwa()
         {
             Model.Characters.KanaSuwa k;
             Sprite.Characters.KanaSuwa c;
@@ -118,7 +118,7 @@ namespace MoriyaNoGolf
             StartStoryBoard.Begin();
         }
 
-        private void UnInitializeBall()
+        private void UnInitializeKanaSuwa()
         {
             InstancesKanaSuwa.Clear();
         }
@@ -134,7 +134,7 @@ namespace MoriyaNoGolf
             status = Status.Start;
         }
 
-        private void ToBeGamimg()
+        private void ToBeGaming()
         {
             substatus = 0;
             status = Status.Gaming;
@@ -453,12 +453,12 @@ namespace MoriyaNoGolf
                 case Status.Start:
                     if (substatus == 0)
                     {
-                        InitializeBall();
+                        InitializeKanaSuwa();
                     }
                     substatus++;
                     if (substatus == 60)
                     {
-                        ToBeGamimg();
+                        ToBeGaming();
                     }
                     break;
             }
@@ -535,7 +535,7 @@ namespace MoriyaNoGolf
         {
             System.Reflection.Assembly asm = this.GetType().Assembly;
 
-            SoundEi = asm.GetManifestResourceStream("MoriyaNoGolf.SE.itai.mp3");
+            SoundItai = asm.GetManifestResourceStream("MoriyaNoGolf.SE.itai.mp3");
             SoundBosu = asm.GetManifestResourceStream("MoriyaNoGolf.SE.bosu00.mp3");
             SoundJump = asm.GetManifestResourceStream("MoriyaNoGolf.SE.pyoro44_a.mp3");
             SoundKana = asm.GetManifestResourceStream("MoriyaNoGolf.SE.chashumen1.mp3");
@@ -552,7 +552,7 @@ namespace MoriyaNoGolf
             switch (type)
             {
                 case SETYPE.Itai:
-                    stream = SoundEi;
+                    stream = SoundItai;
                     break;
                 case SETYPE.Bosu:
                     stream = SoundBosu;
@@ -600,10 +600,10 @@ namespace MoriyaNoGolf
         private void UserControl_MouseMove(object sender, MouseEventArgs e)
         {
             // Uses the last stylus point of the event as the current pointer position.
-            StylusPointCollection tail = e.StylusDevice.GetStylusPoints(this);
-            StylusPoint ss = tail[tail.Count - 1];
-            CurrentMousePosition.X = ss.X;
-            CurrentMousePosition.Y = ss.Y;
+            StylusPointCollection points = e.StylusDevice.GetStylusPoints(this);
+            StylusPoint last = points[points.Count - 1];
+            CurrentMousePosition.X = last.X;
+            CurrentMousePosition.Y = last.Y;
         }
     }
 }
