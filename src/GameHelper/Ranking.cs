@@ -155,26 +155,26 @@ namespace GameHelper
             {
                 XDocument xDoc = XDocument.Parse(e.Result);
 
-                var result = xDoc.Descendants("result").Select(ranking_response => new Result
+                var result = xDoc.Descendants("result").Select(result_element => new Result
                 {
-                    resultcode = ranking_response.Value
+                    resultcode = result_element.Value
                 }).ToList();
 
                 int temprank = 1;
 
                 if (result.Count() == 1 && result[0].resultcode == "OK")
                 {
-                    var xml = xDoc.Descendants("ranking").
-                        Select(bbs_response => new RankingData
+                    var rankings = xDoc.Descendants("ranking").
+                        Select(ranking_element => new RankingData
                         {
                             Rank = temprank++,
-                            date = (string)bbs_response.Attribute("date"),
-                            Name = HttpUtility.UrlDecode((string)bbs_response.Attribute("name")),
-                            Score = UInt32.Parse((string)bbs_response.Attribute("score")).ToString("N0", CultureInfo.InvariantCulture),
-                            host = (string)bbs_response.Attribute("host")
+                            date = (string)ranking_element.Attribute("date"),
+                            Name = HttpUtility.UrlDecode((string)ranking_element.Attribute("name")),
+                            Score = UInt32.Parse((string)ranking_element.Attribute("score")).ToString("N0", CultureInfo.InvariantCulture),
+                            host = (string)ranking_element.Attribute("host")
                         });
 
-                    List<RankingData> data = xml.ToList<RankingData>();
+                    List<RankingData> data = rankings.ToList<RankingData>();
 
                     OnReceive(data);
                 }

@@ -130,35 +130,35 @@ namespace GameHelper.Collisions
             double boX = basePoint.X + cir.position.X;
             double boY = basePoint.Y + cir.position.Y;
 
-            double result2;
+            double distance;
             Point po1, po2;
             seg.GetEdgePoints(out po1, out po2);
             double dx1 = po2.X - po1.X;
             double dy1 = po2.Y - po1.Y;
             double dx2 = po1.X - boX;
             double dy2 = po1.Y - boY;
-            double tmpSquare = dx1 * dx1 + dy1 * dy1;
+            double lengthSquared = dx1 * dx1 + dy1 * dy1;
             // A zero-length segment degenerates to a point, so the plain distance from that point
             // is used.
-            if (tmpSquare == 0)
+            if (lengthSquared == 0)
             {
-                result2 = Math.Sqrt(dx2 * dx2 + dy2 * dy2);
+                distance = Math.Sqrt(dx2 * dx2 + dy2 * dy2);
             }
             else
             {
                 double dot = dx1 * dx2 + dy1 * dy2;
                 // Projection of the circle centre onto the segment, clamped to 0..1 so the nearest
                 // point stays between the endpoints.
-                double t = -(dot / tmpSquare);
+                double t = -(dot / lengthSquared);
                 if (t < 0) { t = 0; }
                 if (t > 1) { t = 1; }
-                double tmpX = t * dx1 + po1.X;
-                double tmpY = t * dy1 + po1.Y;
+                double nearestX = t * dx1 + po1.X;
+                double nearestY = t * dy1 + po1.Y;
 
-                result2 = Math.Sqrt((tmpX - boX) * (tmpX - boX) + (tmpY - boY) * (tmpY - boY));
+                distance = Math.Sqrt((nearestX - boX) * (nearestX - boX) + (nearestY - boY) * (nearestY - boY));
             }
             // The segment is treated as a capsule: width is added to the radius.
-            if (result2 <= cir.radius + seg.width)
+            if (distance <= cir.radius + seg.width)
             {
                 return true;
             }
