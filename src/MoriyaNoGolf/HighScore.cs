@@ -12,7 +12,7 @@ namespace MoriyaNoGolf
 		// ハイスコア
 		//----------------------
 		private const string DefaultValue = "100,000";
-		private static string dummy = DefaultValue;
+		private static string inMemoryScore = DefaultValue;
 		private static bool IsIsolatedStorageEnabled = false;
 
 		public static readonly string _fileName = "TohoTewireisen_highscore.txt";
@@ -41,7 +41,7 @@ namespace MoriyaNoGolf
 			}
 			else
 			{
-				dummy = _highestScore;
+				inMemoryScore = _highestScore;
 			}
 		}
 
@@ -78,7 +78,7 @@ namespace MoriyaNoGolf
 			catch
 			{
 				IsIsolatedStorageEnabled = false;
-				_highestScore = dummy;
+				_highestScore = inMemoryScore;
 			}
 			return _highestScore;
 		}

@@ -68,9 +68,9 @@ namespace MoriyaNoGolf.Model.Characters
                             }
                             ball.z = 1;
 
-                            MoriyaNoGolf.Sprite.Characters.Ball _new = new MoriyaNoGolf.Sprite.Characters.Ball(ball);
+                            MoriyaNoGolf.Sprite.Characters.Ball sprite = new MoriyaNoGolf.Sprite.Characters.Ball(ball);
 
-                            GameScreen.Instance.AddCharacter(_new);
+                            GameScreen.Instance.AddCharacter(sprite);
                             ball.Add();
 
                             latestBall = ball;
