@@ -60,7 +60,7 @@ namespace MoriyaNoGolf
         double wind = 0.0;
         public static KeyHandler keyHandler;
 
-        System.IO.Stream SoundItai, SoundBosu, SoundJump, SoundKana, SoundSuwa;
+        Stream SoundItai, SoundBosu, SoundJump, SoundKana, SoundSuwa;
 
         public static GameScreen Instance
         {
@@ -389,8 +389,8 @@ namespace MoriyaNoGolf
                         score += add;
                     }
 
-                    // Remove presumably queues the ball; InstancesBall cannot be modified while
-                    // this foreach is running, which is why removal is deferred to RemoveObjects.
+                    // Remove queues the ball in InstancesBall2Del, as InstancesBall cannot be
+                    // modified while this foreach is running; RemoveObjects removes it later.
                     i.Remove();
                 }
             }
@@ -426,7 +426,7 @@ namespace MoriyaNoGolf
                     if (substatus == 60)
                     {
                         // コンポジションターゲットのterndering停止
-                        System.Windows.Media.CompositionTarget.Rendering -= CompositionTarget_Rendering;
+                        CompositionTarget.Rendering -= CompositionTarget_Rendering;
                         // ページ切り変え先のページを作ります。
                         PageSwitcher parent = this.Parent as PageSwitcher;
                         GameOver p = new GameOver(parent);
@@ -434,7 +434,7 @@ namespace MoriyaNoGolf
                         // The high score is stored with thousands separators in the invariant
                         // culture, so it is parsed with AllowThousands and written back in N0
                         // format to match.
-                        UInt32 cmp = UInt32.Parse(HighScore._highestScore, System.Globalization.NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
+                        UInt32 cmp = UInt32.Parse(HighScore._highestScore, NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
                         // int and UInt32 compare as Int64, so a negative score stays below any
                         // stored high score.
                         if (score > cmp)
@@ -576,7 +576,7 @@ namespace MoriyaNoGolf
                 stream.Position = 0;
                 stream = new MemoryStream(new BinaryReader(stream).ReadBytes((int)stream.Length));
             }
-            var me = new System.Windows.Controls.MediaElement();
+            var me = new MediaElement();
             me.Volume = 0.3;
             me.SetSource(stream);
             me.MediaEnded += new RoutedEventHandler(me_MediaEnded);

@@ -31,7 +31,7 @@ namespace MoriyaNoGolf.Model.Characters
 
         public Kind kind;
         //投げたボールに力を加えるために保持する
-        private MoriyaNoGolf.Model.Characters.Ball latestBall;
+        private Ball latestBall;
 
 
         public KanaSuwa(Kind _kind)
@@ -52,7 +52,7 @@ namespace MoriyaNoGolf.Model.Characters
                     {
                         if (substatus == 1)
                         {
-                            MoriyaNoGolf.Model.Characters.Ball ball = new MoriyaNoGolf.Model.Characters.Ball();
+                            Ball ball = new Ball();
 
                             if (kind == Kind.Kanako)
                             {
@@ -68,7 +68,7 @@ namespace MoriyaNoGolf.Model.Characters
                             }
                             ball.z = 1;
 
-                            MoriyaNoGolf.Sprite.Characters.Ball sprite = new MoriyaNoGolf.Sprite.Characters.Ball(ball);
+                            Sprite.Characters.Ball sprite = new Sprite.Characters.Ball(ball);
 
                             GameScreen.Instance.AddCharacter(sprite);
                             ball.Add();

@@ -8,9 +8,9 @@ namespace MoriyaNoGolf.Sprite.Characters
 {
     public partial class Ball : UserControl
     {
-        MoriyaNoGolf.Model.Characters.Ball _model;
+        Model.Characters.Ball _model;
 
-        public Ball(MoriyaNoGolf.Model.Characters.Ball model)
+        public Ball(Model.Characters.Ball model)
         {
             this.InitializeComponent();
 
