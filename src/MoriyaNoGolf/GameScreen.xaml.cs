@@ -572,7 +572,6 @@ namespace MoriyaNoGolf
             }
             if (stream != null)
             {
-                // An element reads the stream it is given, so a shared one would be consumed.
                 stream.Position = 0;
                 stream = new MemoryStream(new BinaryReader(stream).ReadBytes((int)stream.Length));
             }
